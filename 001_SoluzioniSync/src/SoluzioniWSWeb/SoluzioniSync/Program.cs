@@ -1,0 +1,28 @@
+using System;
+using System.Windows.Forms;
+using System.Threading;
+using SoluzioniWS.Service;
+using System.Globalization;
+
+namespace SoluzioniSync
+{
+    static class Program
+    {
+        /// <summary>
+        /// Punto di ingresso principale dell'applicazione.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            CultureInfo myCI = CultureInfo.CreateSpecificCulture("it-IT");
+            Thread.CurrentThread.CurrentCulture = myCI;
+            Thread.CurrentThread.CurrentUICulture = myCI;
+            CultureInfo.DefaultThreadCurrentCulture = myCI;
+            CultureInfo.DefaultThreadCurrentUICulture = myCI;
+
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new Form1());
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace SoluzioniWS
+{
+    public class WooCommerceLoginApi
+    {
+        public virtual string ApiUrl { get; set; }
+        public virtual string ConsumerKey { get; set; }
+        public virtual string ConsumerSecret { get; set; }
+    }
+}
