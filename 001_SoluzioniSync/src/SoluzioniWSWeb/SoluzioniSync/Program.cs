@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Threading;
 using SoluzioniWS.Service;
 using System.Globalization;
+using SoluzioniWS;
 
 namespace SoluzioniSync
 {
@@ -19,6 +20,8 @@ namespace SoluzioniSync
             Thread.CurrentThread.CurrentUICulture = myCI;
             CultureInfo.DefaultThreadCurrentCulture = myCI;
             CultureInfo.DefaultThreadCurrentUICulture = myCI;
+
+            DapperHelper.Init();
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
