@@ -14,7 +14,7 @@ namespace SoluzioniWS.Service
         {
             var sql = new
             {
-                IDSOCIETACONTABILITA = SoluzioniUtil.ToId(SoluzioniUtil.GetIDSocieta())
+                IDSocieta = SoluzioniUtil.ToId(SoluzioniUtil.GetIDSocieta())
             };
 
             SoluzioniDatabase.CacheAnagrafica = DapperHelper.Query<TableAnagrafica>(SoluzioniDatabase.AnagraficaSelect, sql).ToList();
@@ -25,7 +25,7 @@ namespace SoluzioniWS.Service
         {
             var sql = new
             {
-                IDSOCIETACONTABILITA = SoluzioniUtil.ToId(SoluzioniUtil.GetIDSocieta())
+                IDSocieta = SoluzioniUtil.ToId(SoluzioniUtil.GetIDSocieta())
             };
 
             SoluzioniDatabase.CacheSpeseAnag = DapperHelper.Query<TableSpeseAnag>(SoluzioniDatabase.SpeseAnagSelect, sql).ToList();

@@ -78,7 +78,7 @@ namespace SoluzioniWS.Service
         {
             var param = new
             {
-                ListinoVendita = SoluzioniUtil.GetIDListinoVendita()
+                IDListino = SoluzioniUtil.GetIDListinoVendita()
             };
             SoluzioniDatabase.CacheListino = DapperHelper.Query<TablePrezziListino>(SoluzioniDatabase.PrezziListinoGetListino, param).ToList<TablePrezziListino>();
             return SoluzioniDatabase.CacheListino;
