@@ -187,7 +187,7 @@ namespace SoluzioniWS.Service
             var ordiniWeb = ordini.OrderBy(e => e.id);
 
             var ordiniGestionale = DapperHelper.Query<TableDocumenti>(SoluzioniDatabase.GetDocumentiDaDataSelect,
-                new { IDSocieta = SoluzioniUtil.GetIDSocieta(), IDTipoDocumento = SoluzioniUtil.GetIdTipoDocumentoOC(), DataInizio = dataStart }).ToList();
+                new { IDSocieta = SoluzioniUtil.GetIDSocieta(), IDTipoDocumento = SoluzioniUtil.GetIdTipoDocumentoOC(), DataDocumento = dataStart }).ToList();
 
             var idOrderOk = new List<string>();
 
@@ -387,15 +387,15 @@ namespace SoluzioniWS.Service
                         {
                             var variante = Wc.Product.Variations.Get(SoluzioniUtil.ToInt(p.IDProdotto), SoluzioniUtil.ToInt(p.IDProdottoPadre)).Result;
 
-                            Wc.Product.Variations.Update(variante.id ?? 0, variante, SoluzioniUtil.ToInt(p.IDProdottoPadre)).Wait();
+                            Wc.Product.Variations.Update(variante.id ?? 0, new Variation { stock_quantity = esistenzaReale }, SoluzioniUtil.ToInt(p.IDProdottoPadre)).Wait();
 
                             SoluzioniUtil.WriteLine($"*** AGG. Q.TA': {p.IDProdotto} WEB:{variante.stock_quantity} SOLUZ: {esistenzaReale} - {SoluzioniUtil.TruncPulisci(p.Prodotto, 255)} [VARIANTE]");
                         }
                         else
                         {
-                            var product = Wc.Product.Get(p.IDProdotto).Result;
+                            var product = Wc.Product.Get(SoluzioniUtil.ToInt(p.IDProdotto)).Result;
 
-                            Wc.Product.Update(product.id ?? 0, product).Wait();
+                            Wc.Product.Update(product.id ?? 0, new Product { stock_quantity = esistenzaReale }).Wait();
 
                             SoluzioniUtil.WriteLine($"*** AGG. Q.TA': {p.IDProdotto} WEB:{product.stock_quantity} SOLUZ: {esistenzaReale} - {SoluzioniUtil.TruncPulisci(p.Prodotto, 255)}");
                         }

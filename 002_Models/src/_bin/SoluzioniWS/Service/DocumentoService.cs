@@ -23,8 +23,8 @@ namespace SoluzioniWS.Service
                     {
                         DateTime result = DapperHelper.Query<DateTime?>(SoluzioniDatabase.GetLastOrderDateSelect, new
                         {
-                            associata = SoluzioniUtil.ToId(SoluzioniUtil.GetIDSocieta()),
-                            tipodoc = SoluzioniUtil.GetIdTipoDocumentoOC()
+                            IDSocieta = SoluzioniUtil.ToId(SoluzioniUtil.GetIDSocieta()),
+                            IDTipoDocumento = SoluzioniUtil.GetIdTipoDocumentoOC()
                         }).FirstOrDefault() ?? new DateTime(today.Year, 1, 1);
                         return new DateTime(result.Year, result.Month, result.Day);
                     }
@@ -114,7 +114,7 @@ namespace SoluzioniWS.Service
                 if (tableProdotto == null)
                 {
                     SoluzioniUtil.WriteLine("\tMovimento " + idDoc + ": Prodotto non trovato " + item.IDProdotto + " " + item.Prodotto);
-                    tableProdotto = ProdottoService.AggiornaProdotto(SoluzioniUtil.FromId(SoluzioniUtil.CreaID(0)), item.Prodotto, item.Prezzo, true);
+                    tableProdotto = ProdottoService.AggiornaProdotto(SoluzioniUtil.FromId(item.IDProdotto), item.Prodotto, item.Prezzo, true);
                 }
                 double oc = (from x in ordinatoProd
                              where x.IDProdotto == SoluzioniUtil.ToId(tableProdotto.IDProdotto)
@@ -152,9 +152,9 @@ namespace SoluzioniWS.Service
         {
             IEnumerable<int> enumerable = DapperHelper.Query<int>(SoluzioniDatabase.GetLastNumeroDocSelect, new
             {
-                associata = SoluzioniUtil.GetIDSocieta(),
-                tipodoc = idTipoDoc,
-                anno
+                IDSocieta = SoluzioniUtil.GetIDSocieta(),
+                IDTipoDocumento = idTipoDoc,
+                Anno = anno
             });
             if (enumerable == null || !enumerable.Any())
             {
@@ -168,10 +168,10 @@ namespace SoluzioniWS.Service
         {
             return DapperHelper.Query<ReadEsistenzaOc>(SoluzioniDatabase.EsistenzaOcSelect, new
             {
-                associata = SoluzioniUtil.GetIDSocieta(),
-                magazzino = SoluzioniUtil.GetIDSocieta(),
-                anno = DateTime.Now.Year - 2,
-                annoCalcolo = DateTime.Now.Year - 2
+                IDSocieta1 = SoluzioniUtil.GetIDSocieta(),
+                IDSocieta2 = SoluzioniUtil.GetIDSocieta(),
+                Anno1 = DateTime.Now.Year - 2,
+                Anno2 = DateTime.Now.Year - 2
             }).ToList();
         }
 
@@ -179,8 +179,8 @@ namespace SoluzioniWS.Service
         {
             return DapperHelper.Query<ReadOrdinatoProd>(SoluzioniDatabase.OrdinatoProdSelect, new
             {
-                associata = SoluzioniUtil.GetIDSocieta(),
-                anno = DateTime.Now.Year - 2
+                IDSocieta = SoluzioniUtil.GetIDSocieta(),
+                Anno = DateTime.Now.Year - 2
             }).ToList();
         }
 
