@@ -11,7 +11,7 @@ namespace SoluzioniWS.Service
 
         public static List<T> ReadAllData<T>(Func<Dictionary<string, string>, Task<List<T>>> getAll, Dictionary<string, string> paramAggiuntivi = null)
         {
-            List<T> listaTutteOrdini = null;
+            List<T> listaTutteOrdini = new List<T>();
             bool continueReading = true;
             int pagina = 1;
 
