@@ -146,7 +146,6 @@ namespace System.Data.OleDb
         public override bool Read() => reader.Read();
         public override bool NextResult() => reader.NextResult();
         public override void Close() => reader.Close();
-        public override DataTable GetSchemaTable() => reader.GetSchemaTable();
         public override Collections.IEnumerator GetEnumerator() => reader.GetEnumerator();
         public override string GetDataTypeName(int ordinal) => reader.GetDataTypeName(ordinal);
         public override Type GetFieldType(int ordinal) => reader.GetFieldType(ordinal);

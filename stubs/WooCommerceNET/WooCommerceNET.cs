@@ -100,7 +100,7 @@ namespace WooCommerceNET.WooCommerce.v3
 
         private WCItem<Variation> Of(int? productId) => new WCItem<Variation>(api, "products/" + productId + "/variations");
 
-        public Task<List<Variation>> GetAll(int? productId, Dictionary<string, string> parms = null) => Of(productId).GetAll(parms);
+        public Task<List<Variation>> GetAll(int? productId) => Of(productId).GetAll();
 
         public Task<Variation> Get(int id, int productId) => Of(productId).Get(id);
 
