@@ -100,7 +100,7 @@ namespace WooCommerceNET.WooCommerce.v3
 
         private WCItem<Variation> Of(int? productId) => new WCItem<Variation>(api, "products/" + productId + "/variations");
 
-        public Task<List<Variation>> GetAll(int? productId) => Of(productId).GetAll();
+        public Task<List<Variation>> GetAll(int? productId, Dictionary<string, string> parms = null) => Of(productId).GetAll(parms);
 
         public Task<Variation> Get(int id, int productId) => Of(productId).Get(id);
 
@@ -192,6 +192,7 @@ namespace WooCommerceNET.WooCommerce.v2
         public string company { get; set; }
         public string address_1 { get; set; }
         public string address_2 { get; set; }
+        public string city { get; set; }
         public string state { get; set; }
         public string postcode { get; set; }
         public string email { get; set; }

@@ -1,7 +1,9 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Linq;
 using Dapper;
+using Newtonsoft.Json.Linq;
 using SoluzioniWS.Models;
 using SoluzioniWS.Service;
 using WooCommerceNET.WooCommerce.v3;
@@ -96,6 +98,15 @@ namespace SoluzioniWS.Tests
         }
 
         [Fact]
+        public void Ordini_BeforeClienti_EachCustomerIsAddedFromTheBillingOfItsFirstOrder()
+        {
+            Assert.Equal(new[] { "105,0000", "106,0000" }, SyncSoluzioniService.SyncOrdini(new DateTime(2020, 1, 1)));
+
+            var rossi = Db<TableAnagrafica>("ANAGRAFICA WHERE IDANAGRAFICA='2,0000'").Single();
+            Assert.Equal(("Rossi Mario", "Via Roma 1", "Milano", "", ""), (rossi.NOMECONTATTO, rossi.INDIRIZZO, rossi.CITTA, rossi.CodiceFiscale, rossi.PARTITAIVA));
+        }
+
+        [Fact]
         public void ANegativeStockIsSetTo0OnTheShopAndLeftOutOfTheCarico()
         {
             Wc.Product.Variations.Update(31, new Variation { stock_quantity = -1 }, 21).Wait();
@@ -104,6 +115,27 @@ namespace SoluzioniWS.Tests
 
             Assert.Equal((0, 0, 5), (Wc.Product.Get(23).Result.stock_quantity, Wc.Product.Variations.Get(31, 21).Result.stock_quantity, Wc.Product.Get(22).Result.stock_quantity));
             Assert.Equal(new[] { "22,0000", "32,0000" }, carico.Select(p => p.IDProdotto));
+        }
+
+        [Fact]
+        public void TheVariationsPastTheShopsFirstPageAreReadAndSetTo0Too()
+        {
+            var data = JObject.Parse(File.ReadAllText("shop.test.json"));
+            ((JArray)data["products/21/variations"]).Add(Enumerable.Range(33, 11).Select(id => new JObject { ["id"] = id, ["stock_quantity"] = id == 43 ? -1 : 1, ["attributes"] = new JArray() }));
+            StartShop(data);
+
+            var carico = SyncSoluzioniService.ImportMovimentoMagazzinoProdotti(SoluzioniUtil.GetIdCarico());
+
+            Assert.Contains("42,0000", carico.Select(p => p.IDProdotto));
+            Assert.Equal(0, Wc.Product.Variations.Get(43, 21).Result.stock_quantity);
+        }
+
+        [Fact]
+        public void ControlloMagazzino_AStockSetTo0OnTheShopIsNoDifference()
+        {
+            Assert.Equal(3, SyncSoluzioniService.ExportEsistenzaProdotti());
+
+            Assert.DoesNotContain(Log, l => l.StartsWith("*** DEBUG Q.TA': 23,0000"));
         }
 
         [Fact]

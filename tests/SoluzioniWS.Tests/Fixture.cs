@@ -48,15 +48,20 @@ namespace SoluzioniWS.Tests
             ShopOrders = data["orders"].ToList();
             foreach (var order in ShopOrders)
                 order["date_created"] = ((DateTime)order["date_created"]).AddDays((DateTime.Today - new DateTime(2026, 12, 10)).Days);
-            File.WriteAllText("shop.test.json", data.ToString());
-            shop?.Close();
-            shop = WooCommerceShop.Shop.Start(ConfigurationManager.AppSettings["ApiUrl"], "shop.test.json");
+            StartShop(data);
             Wc = new WCObject(new RestAPI(ConfigurationManager.AppSettings["ApiUrl"], "ck_test", "cs_test"));
 
             SetConfig("AttivaSincroDisponibilita", "0");
             SetConfig("EliminaDescrizioni", "");
             SoluzioniDatabase.FlushCache();
             SoluzioniUtil.WriteLine = Log.Add;
+        }
+
+        protected static void StartShop(JObject data)
+        {
+            File.WriteAllText("shop.test.json", data.ToString());
+            shop?.Close();
+            shop = WooCommerceShop.Shop.Start(ConfigurationManager.AppSettings["ApiUrl"], "shop.test.json");
         }
 
         // The program reads its settings at each call; Mono builds AppSettings anew each time from the configuration it keeps.

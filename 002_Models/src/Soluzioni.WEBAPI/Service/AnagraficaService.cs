@@ -70,7 +70,7 @@ namespace SoluzioniWS.Service
             ordine.NOMECONTATTO = SoluzioniUtil.Trunc(cat.last_name + " " + cat.first_name,50);
             ordine.RAGIONESOCIALE = SoluzioniUtil.Trunc(string.IsNullOrEmpty(cat.company) ? ordine.NOMECONTATTO : cat.company, 200);
             ordine.INDIRIZZO = SoluzioniUtil.Trunc(cat.address_1.Trim(),150);
-            ordine.CITTA = SoluzioniUtil.Trunc(cat.address_2.Trim(),150);
+            ordine.CITTA = SoluzioniUtil.Trunc(cat.city.Trim(),150);
             ordine.PROVINCIA = SoluzioniUtil.Trunc(cat.state, 2);
             ordine.CAP = SoluzioniUtil.Trunc(cat.postcode,150);
             ordine.TELEFONO = SoluzioniUtil.Trunc(cat.phone,30);
@@ -83,7 +83,7 @@ namespace SoluzioniWS.Service
             else {
                 ordine.CodiceDestinatario = "";
             }
-            ordine.CodiceFiscale = meta_data.Find(x => (x as OrderMeta).key == @"_billing_cf")?.value.ToString().ToUpper();
+            ordine.CodiceFiscale = (meta_data.Find(x => (x as OrderMeta).key == @"_billing_cf")?.value.ToString() ?? "").ToUpper();
             ordine.PARTITAIVA = (ordine.CodiceFiscale.Length == 11) ? ordine.CodiceFiscale : "";
 
             ordine.DestinatarioDefault = true;

@@ -119,7 +119,7 @@ namespace SoluzioniWS.Service
                     nuovaAnagrafica.NOMECONTATTO = SoluzioniUtil.Trunc(e.last_name + " " + e.first_name, 50);
                     nuovaAnagrafica.RAGIONESOCIALE = SoluzioniUtil.Trunc(string.IsNullOrEmpty(e.billing.company) ? nuovaAnagrafica.NOMECONTATTO : e.billing.company, 200);
                     nuovaAnagrafica.INDIRIZZO = SoluzioniUtil.Trunc(e.billing.address_1.Trim(), 150);
-                    nuovaAnagrafica.CITTA = SoluzioniUtil.Trunc(e.billing.address_2.Trim(), 150);
+                    nuovaAnagrafica.CITTA = SoluzioniUtil.Trunc(e.billing.city.Trim(), 150);
                     nuovaAnagrafica.PROVINCIA = SoluzioniUtil.Trunc(e.billing.state, 2);
                     nuovaAnagrafica.CAP = SoluzioniUtil.Trunc(e.billing.postcode, 150);
                     nuovaAnagrafica.TELEFONO = SoluzioniUtil.Trunc(e.billing.phone, 30);
@@ -289,6 +289,7 @@ namespace SoluzioniWS.Service
                     SoluzioniUtil.WriteLine($"*** PRODOTTO NEGATIVO: {e.id} {e.name} {e.stock_quantity} ");
 
                     e.stock_quantity = 0;
+                    elencoprodotti.Single(x => x.IDProdotto == SoluzioniUtil.ToId(e.id)).Esistenza = 0;
 
                     Wc.Product.Update(e.id ?? 0, e).Wait();
 
@@ -304,7 +305,7 @@ namespace SoluzioniWS.Service
                 //https://woocommerce.github.io/woocommerce-rest-api-docs/#list-all-variations: prodotti con variazioni
                 if (e.variations.Any())
                 {
-                    foreach (var variante in Wc.Product.Variations.GetAll(e.id).Result)
+                    foreach (var variante in WooCommerceHelper.ReadAllData<Variation>(parms => Wc.Product.Variations.GetAll(e.id, parms)))
                     {
                         var elementoVariante = new ReadProdottoEsistenza
                         {
