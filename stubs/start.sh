@@ -5,7 +5,7 @@
 set -e
 cd "$(dirname "$0")/.."
 dotnet build SoluzioniSync.slnx -nologo -v q
-app=001_SoluzioniSync/src/SoluzioniWSWeb/SoluzioniSync/bin/Debug/net48
+app=SoluzioniSync/bin/Debug/net48
 [ -f $app/Soluzioni.db ] || sqlite3 $app/Soluzioni.db < stubs/Access/Soluzioni.sql
 mono stubs/WooCommerceShop/bin/Debug/net48/WooCommerceShop.exe http://127.0.0.1:8085/wp-json/wc/v3/ stubs/WooCommerceShop/shop.json &
 trap "kill $!" EXIT
