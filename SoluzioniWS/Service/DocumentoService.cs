@@ -42,7 +42,7 @@ namespace SoluzioniWS.Service
                     tableProdotto = ProdottoService.AggiornaProdotto(SoluzioniUtil.FromId(SoluzioniUtil.ToId(item.product_id)), item.name, SoluzioniUtil.ToDouble(item.price), true);
                 }
 
-                TableRigheDocumento table = new TableRigheDocumento
+                TableRigheDocumento riga = new TableRigheDocumento
                 {
                     IDRigaDocumento = SoluzioniUtil.CreaID(0),
                     IDDocumento = SoluzioniUtil.ToId(idDoc),
@@ -61,15 +61,15 @@ namespace SoluzioniWS.Service
                     DataUltimaModifica = DateTime.Now.ToString()
                 };
                 SoluzioniUtil.WriteLine($"\t\tRIGA INSERT: : {tableProdotto.CodiceProdotto} {tableProdotto.Prodotto} - {item.quantity} X {item.price ?? 0.0M} = {item.subtotal ?? 0.0M} ");
-                DapperHelper.Execute(SoluzioniDatabase.RigheDocInsert, table);
+                DapperHelper.Execute(SoluzioniDatabase.RigheDocInsert, riga);
             }
         }
 
         public static void InsertSpeseOrdine(string idDoc, string idAnag)
         {
-            AnagraficaService.GetSpeseAnagrafica(idAnag)?.ForEach(delegate (TableSpeseAnag s)
+            AnagraficaService.GetSpeseAnagrafica(idAnag)?.ForEach(s =>
             {
-                TableSpeseDocumento param = new TableSpeseDocumento
+                TableSpeseDocumento spesa = new TableSpeseDocumento
                 {
                     IDSpeseDocumento = SoluzioniUtil.CreaID(0),
                     IDDocumento = SoluzioniUtil.ToId(idDoc),
@@ -79,14 +79,14 @@ namespace SoluzioniWS.Service
                     DataUltimaModifica = DateTime.Now.ToString()
                 };
                 SoluzioniUtil.WriteLine($"\tSPESA INSERT: IDAnag={idAnag} IDSpesa={s.IDSpesa} €{s.ImportoSpesa} ");
-                DapperHelper.Execute(SoluzioniDatabase.SpeseDocInsert, param);
+                DapperHelper.Execute(SoluzioniDatabase.SpeseDocInsert, spesa);
             });
         }
 
         public static void CaricaMovimento(List<ReadProdottoEsistenza> esistenza, string idCausale)
         {
             DateTime now = DateTime.Now;
-            TableDocumenti table = new TableDocumenti
+            TableDocumenti documento = new TableDocumenti
             {
                 IDDocumento = SoluzioniUtil.CreaID(0),
                 IDSocieta = SoluzioniUtil.ToId(SoluzioniUtil.GetIDSocieta()),
@@ -100,9 +100,9 @@ namespace SoluzioniWS.Service
                 NumeroDocumentoFornitore = "Import WEB",
                 DataUltimaModifica = DateTime.Now.ToString()
             };
-            SoluzioniUtil.WriteLine($"\tMOVIMENTO INSERT: : {table.IDDocumento} {table.DataDocumento} - {table.NumeroDocumento}");
-            DapperHelper.Execute(SoluzioniDatabase.DocumentoInsert, table);
-            InsertRigheMovimento(table.IDDocumento, esistenza);
+            SoluzioniUtil.WriteLine($"\tMOVIMENTO INSERT: : {documento.IDDocumento} {documento.DataDocumento} - {documento.NumeroDocumento}");
+            DapperHelper.Execute(SoluzioniDatabase.DocumentoInsert, documento);
+            InsertRigheMovimento(documento.IDDocumento, esistenza);
         }
 
         public static void InsertRigheMovimento(string idDoc, List<ReadProdottoEsistenza> esistenza)
@@ -118,14 +118,14 @@ namespace SoluzioniWS.Service
                 }
                 double oc = (from x in ordinatoProd
                              where x.IDProdotto == SoluzioniUtil.ToId(tableProdotto.IDProdotto)
-                             select x).Sum(new Func<ReadOrdinatoProd, double>((ReadOrdinatoProd x) => x.OC));
-                double num = item.Esistenza + oc;
-                if (num < 0.0)
+                             select x).Sum(x => x.OC);
+                double disponibilita = item.Esistenza + oc;
+                if (disponibilita < 0.0)
                 {
-                    num = 0.0;
+                    disponibilita = 0.0;
                 }
 
-                TableRigheDocumento param = new TableRigheDocumento
+                TableRigheDocumento riga = new TableRigheDocumento
                 {
                     IDRigaDocumento = SoluzioniUtil.CreaID(0),
                     IDDocumento = SoluzioniUtil.ToId(idDoc),
@@ -135,7 +135,7 @@ namespace SoluzioniWS.Service
                     IDIVA = SoluzioniUtil.ToId(tableProdotto.IDIVA),
                     IDUnitaDiMisura = SoluzioniUtil.ToId(tableProdotto.IDUnitaDiMisura),
                     Descrizione = tableProdotto.Prodotto,
-                    Quantita = num,
+                    Quantita = disponibilita,
                     PrezzoUnitario = item.Prezzo,
                     Sconto1 = 0.0,
                     Sconto2 = 0.0,
@@ -143,25 +143,25 @@ namespace SoluzioniWS.Service
                     ImportoRiga = item.Esistenza * item.Prezzo,
                     DataUltimaModifica = DateTime.Now.ToString()
                 };
-                SoluzioniUtil.WriteLine($"\t\tRIGA INSERT: {tableProdotto.CodiceProdotto} - DISP={num} Mag={item.Esistenza} OC={oc}");
-                DapperHelper.Execute(SoluzioniDatabase.RigheDocInsert, param);
+                SoluzioniUtil.WriteLine($"\t\tRIGA INSERT: {tableProdotto.CodiceProdotto} - DISP={disponibilita} Mag={item.Esistenza} OC={oc}");
+                DapperHelper.Execute(SoluzioniDatabase.RigheDocInsert, riga);
             }
         }
 
         public static int GetProssimoNumeroDocumento(int anno, string idTipoDoc)
         {
-            IEnumerable<int> enumerable = DapperHelper.Query<int>(SoluzioniDatabase.GetLastNumeroDocSelect, new
+            IEnumerable<int> numeri = DapperHelper.Query<int>(SoluzioniDatabase.GetLastNumeroDocSelect, new
             {
                 IDSocieta = SoluzioniUtil.GetIDSocieta(),
                 IDTipoDocumento = idTipoDoc,
                 Anno = anno
             });
-            if (enumerable == null || !enumerable.Any())
+            if (numeri == null || !numeri.Any())
             {
                 return 1;
             }
 
-            return enumerable.FirstOrDefault() + 1;
+            return numeri.FirstOrDefault() + 1;
         }
 
         public static List<ReadEsistenzaOc> ReadEsistenzaOc()

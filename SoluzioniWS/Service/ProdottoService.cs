@@ -13,7 +13,7 @@ namespace SoluzioniWS.Service
         public static List<TableCategoria> RefreshCategorie()
         {
             SoluzioniDatabase.CacheCategorie = DapperHelper.Query<TableCategoria>(SoluzioniDatabase.CategorieSelect
-                ).ToList<TableCategoria>();
+                ).ToList();
             return SoluzioniDatabase.CacheCategorie;
         }
 
@@ -23,7 +23,7 @@ namespace SoluzioniWS.Service
             {
                 RefreshCategorie();
             }
-            return SoluzioniDatabase.CacheCategorie?.SingleOrDefault((TableCategoria el) => SoluzioniUtil.FromId(el.IDCategoria) == SoluzioniUtil.FromId(idCategoria));
+            return SoluzioniDatabase.CacheCategorie?.SingleOrDefault(el => SoluzioniUtil.FromId(el.IDCategoria) == SoluzioniUtil.FromId(idCategoria));
         }
 
         public static TableProdotto GetProdotto(string idProd)
@@ -32,7 +32,7 @@ namespace SoluzioniWS.Service
             {
                 RefreshProdotti();
             }
-            return SoluzioniDatabase.CacheProdotti?.SingleOrDefault((TableProdotto el) => SoluzioniUtil.FromId(el.IDProdotto) == SoluzioniUtil.FromId(idProd));
+            return SoluzioniDatabase.CacheProdotti?.SingleOrDefault(el => SoluzioniUtil.FromId(el.IDProdotto) == SoluzioniUtil.FromId(idProd));
         }
 
         public static TableProdotto GetProdottoDex(string dex)
@@ -41,7 +41,7 @@ namespace SoluzioniWS.Service
             {
                 RefreshProdotti();
             }
-            return SoluzioniDatabase.CacheProdotti?.SingleOrDefault((TableProdotto el) => el.Prodotto == SoluzioniUtil.TruncPulisci(dex, 255));
+            return SoluzioniDatabase.CacheProdotti?.SingleOrDefault(el => el.Prodotto == SoluzioniUtil.TruncPulisci(dex, 255));
         }
 
         public static TableProdotto GetNewProdottoDaModello()
@@ -63,14 +63,14 @@ namespace SoluzioniWS.Service
             {
                 IDSocieta = SoluzioniUtil.ToId(SoluzioniUtil.GetIDSocieta())
             };
-            SoluzioniDatabase.CacheProdotti = DapperHelper.Query<TableProdotto>(SoluzioniDatabase.ProdottiSelect, param).ToList<TableProdotto>();
+            SoluzioniDatabase.CacheProdotti = DapperHelper.Query<TableProdotto>(SoluzioniDatabase.ProdottiSelect, param).ToList();
             return SoluzioniDatabase.CacheProdotti;
         }
 
         public static List<TableMultiCategoria> RefreshMultiCat()
         {
             SoluzioniDatabase.CacheMultiCat = DapperHelper.Query<TableMultiCategoria>(SoluzioniDatabase.MultiCatSelect
-                ).ToList<TableMultiCategoria>();
+                ).ToList();
             return SoluzioniDatabase.CacheMultiCat;
         }
 
@@ -80,7 +80,7 @@ namespace SoluzioniWS.Service
             {
                 IDListino = SoluzioniUtil.GetIDListinoVendita()
             };
-            SoluzioniDatabase.CacheListino = DapperHelper.Query<TablePrezziListino>(SoluzioniDatabase.PrezziListinoGetListino, param).ToList<TablePrezziListino>();
+            SoluzioniDatabase.CacheListino = DapperHelper.Query<TablePrezziListino>(SoluzioniDatabase.PrezziListinoGetListino, param).ToList();
             return SoluzioniDatabase.CacheListino;
         }
 
@@ -128,17 +128,17 @@ namespace SoluzioniWS.Service
             return prod;
         }
 
-        public static void AggiornaCategoria(string idProd, List<ProductCategoryLine> catCategories)
+        public static void AggiornaCategoria(string idProd, List<ProductCategoryLine> categorie)
         {
-            int num = 0;
-            foreach (ProductCategoryLine productCategoryLine in catCategories)
+            int contatore = 0;
+            foreach (ProductCategoryLine productCategoryLine in categorie)
             {
-                num++;
+                contatore++;
                 TableMultiCategoria tableMultiCategoria = new TableMultiCategoria();
                 tableMultiCategoria.IDMulticategoria = SoluzioniUtil.CreaID(0);
                 tableMultiCategoria.IDCategoria = SoluzioniUtil.ToId(productCategoryLine.id.GetValueOrDefault(0));
                 tableMultiCategoria.IDProdotto = idProd;
-                tableMultiCategoria.Principale = (num == 1);
+                tableMultiCategoria.Principale = (contatore == 1);
                 tableMultiCategoria.DataUltimaModifica = DateTime.Now.ToString();
                 TableMultiCategoria multiCat = GetMultiCat(tableMultiCategoria.IDProdotto, tableMultiCategoria.IDCategoria);
                 if (multiCat == null)
@@ -157,10 +157,10 @@ namespace SoluzioniWS.Service
             tablePrezziListino.IDProdotto = SoluzioniUtil.ToId(idProdotto);
             tablePrezziListino.Prezzo = prezzoListino;
             tablePrezziListino.DataUltimaModifica = DateTime.Now.ToString();
-            TablePrezziListino prezzoListino2 = GetPrezzoListino(tablePrezziListino.IDProdotto);
-            if (prezzoListino2 != null)
+            TablePrezziListino prezzoEsistente = GetPrezzoListino(tablePrezziListino.IDProdotto);
+            if (prezzoEsistente != null)
             {
-                if (Math.Abs(prezzoListino2.Prezzo - tablePrezziListino.Prezzo) > 0.001)
+                if (Math.Abs(prezzoEsistente.Prezzo - tablePrezziListino.Prezzo) > 0.001)
                 {
                     DapperHelper.Execute(SoluzioniDatabase.PrezziListinoUpdate, tablePrezziListino);
                     SoluzioniUtil.WriteLine(string.Format("\t\tUPDATE PREZZO: {0} LISTINO {1}", prezzoListino, idListino));
@@ -173,13 +173,13 @@ namespace SoluzioniWS.Service
             SoluzioniUtil.WriteLine(string.Format("\t\tINSERT PREZZO: {0} LISTINO {1}", prezzoListino, idListino));
         }
 
-        public static TablePrezziListino GetPrezzoListino(string prezzoIdProdotto)
+        public static TablePrezziListino GetPrezzoListino(string idProdotto)
         {
             if (SoluzioniDatabase.CacheListino == null)
             {
                 RefreshListini();
             }
-            return SoluzioniDatabase.CacheListino?.SingleOrDefault((TablePrezziListino x) => SoluzioniUtil.FromId(x.IDProdotto) == SoluzioniUtil.FromId(prezzoIdProdotto));
+            return SoluzioniDatabase.CacheListino?.SingleOrDefault(x => SoluzioniUtil.FromId(x.IDProdotto) == SoluzioniUtil.FromId(idProdotto));
         }
 
         public static TableMultiCategoria GetMultiCat(string idProdotto, string idCategoria)
@@ -188,7 +188,7 @@ namespace SoluzioniWS.Service
             {
                 RefreshMultiCat();
             }
-            return SoluzioniDatabase.CacheMultiCat?.SingleOrDefault((TableMultiCategoria x) => SoluzioniUtil.FromId(x.IDProdotto) == SoluzioniUtil.FromId(idProdotto) && SoluzioniUtil.FromId(x.IDCategoria) == SoluzioniUtil.FromId(idCategoria));
+            return SoluzioniDatabase.CacheMultiCat?.SingleOrDefault(x => SoluzioniUtil.FromId(x.IDProdotto) == SoluzioniUtil.FromId(idProdotto) && SoluzioniUtil.FromId(x.IDCategoria) == SoluzioniUtil.FromId(idCategoria));
         }
 
 
