@@ -12,23 +12,23 @@ namespace SoluzioniWS.Service
 
         public static List<TableAnagrafica> RefreshAnagrafica()
         {
-            var sql = new
+            var param = new
             {
                 IDSocieta = SoluzioniUtil.ToId(SoluzioniUtil.GetIDSocieta())
             };
 
-            SoluzioniDatabase.CacheAnagrafica = DapperHelper.Query<TableAnagrafica>(SoluzioniDatabase.AnagraficaSelect, sql).ToList();
+            SoluzioniDatabase.CacheAnagrafica = DapperHelper.Query<TableAnagrafica>(SoluzioniDatabase.AnagraficaSelect, param).ToList();
             return SoluzioniDatabase.CacheAnagrafica;
         }
 
         public static List<TableSpeseAnag> RefreshSpeseAnag()
         {
-            var sql = new
+            var param = new
             {
                 IDSocieta = SoluzioniUtil.ToId(SoluzioniUtil.GetIDSocieta())
             };
 
-            SoluzioniDatabase.CacheSpeseAnag = DapperHelper.Query<TableSpeseAnag>(SoluzioniDatabase.SpeseAnagSelect, sql).ToList();
+            SoluzioniDatabase.CacheSpeseAnag = DapperHelper.Query<TableSpeseAnag>(SoluzioniDatabase.SpeseAnagSelect, param).ToList();
             return SoluzioniDatabase.CacheSpeseAnag;
         }
 
@@ -59,62 +59,62 @@ namespace SoluzioniWS.Service
             return (TableAnagrafica)SoluzioniDatabase.ModelloAnag.Clone();
         }
 
-        public static void AddAnagrafica(int id, OrderBilling cat, List<OrderMeta> meta_data)
+        public static void AddAnagrafica(int id, OrderBilling billing, List<OrderMeta> meta_data)
         {
 
-            var ordine = GetNewAnagraficaDaModello();
+            var nuovaAnagrafica = GetNewAnagraficaDaModello();
 
-            ordine.IDANAGRAFICA = SoluzioniUtil.ToId(id);
-            ordine.CODICE = id.ToString();
+            nuovaAnagrafica.IDANAGRAFICA = SoluzioniUtil.ToId(id);
+            nuovaAnagrafica.CODICE = id.ToString();
 
-            ordine.NOMECONTATTO = SoluzioniUtil.Trunc(cat.last_name + " " + cat.first_name,50);
-            ordine.RAGIONESOCIALE = SoluzioniUtil.Trunc(string.IsNullOrEmpty(cat.company) ? ordine.NOMECONTATTO : cat.company, 200);
-            ordine.INDIRIZZO = SoluzioniUtil.Trunc(cat.address_1.Trim(),150);
-            ordine.CITTA = SoluzioniUtil.Trunc(cat.city.Trim(),150);
-            ordine.PROVINCIA = SoluzioniUtil.Trunc(cat.state, 2);
-            ordine.CAP = SoluzioniUtil.Trunc(cat.postcode,150);
-            ordine.TELEFONO = SoluzioniUtil.Trunc(cat.phone,30);
-            ordine.EMAIL = SoluzioniUtil.Trunc(cat.email, 150);
-            ordine.EmailPec = meta_data.Find(x => (x as OrderMeta).key == @"_billing_PEC")?.value.ToString();
-            if( (ordine.EmailPec != null) && !ordine.EmailPec.Contains("@") && (ordine.EmailPec.Length == 7)) {
-                ordine.CodiceDestinatario = ordine.EmailPec;
-                ordine.EmailPec = "";
+            nuovaAnagrafica.NOMECONTATTO = SoluzioniUtil.Trunc(billing.last_name + " " + billing.first_name,50);
+            nuovaAnagrafica.RAGIONESOCIALE = SoluzioniUtil.Trunc(string.IsNullOrEmpty(billing.company) ? nuovaAnagrafica.NOMECONTATTO : billing.company, 200);
+            nuovaAnagrafica.INDIRIZZO = SoluzioniUtil.Trunc(billing.address_1.Trim(),150);
+            nuovaAnagrafica.CITTA = SoluzioniUtil.Trunc(billing.city.Trim(),150);
+            nuovaAnagrafica.PROVINCIA = SoluzioniUtil.Trunc(billing.state, 2);
+            nuovaAnagrafica.CAP = SoluzioniUtil.Trunc(billing.postcode,150);
+            nuovaAnagrafica.TELEFONO = SoluzioniUtil.Trunc(billing.phone,30);
+            nuovaAnagrafica.EMAIL = SoluzioniUtil.Trunc(billing.email, 150);
+            nuovaAnagrafica.EmailPec = meta_data.Find(x => x.key == @"_billing_PEC")?.value.ToString();
+            if( (nuovaAnagrafica.EmailPec != null) && !nuovaAnagrafica.EmailPec.Contains("@") && (nuovaAnagrafica.EmailPec.Length == 7)) {
+                nuovaAnagrafica.CodiceDestinatario = nuovaAnagrafica.EmailPec;
+                nuovaAnagrafica.EmailPec = "";
             }
             else {
-                ordine.CodiceDestinatario = "";
+                nuovaAnagrafica.CodiceDestinatario = "";
             }
-            ordine.CodiceFiscale = (meta_data.Find(x => (x as OrderMeta).key == @"_billing_cf")?.value.ToString() ?? "").ToUpper();
-            ordine.PARTITAIVA = (ordine.CodiceFiscale.Length == 11) ? ordine.CodiceFiscale : "";
+            nuovaAnagrafica.CodiceFiscale = (meta_data.Find(x => x.key == @"_billing_cf")?.value.ToString() ?? "").ToUpper();
+            nuovaAnagrafica.PARTITAIVA = (nuovaAnagrafica.CodiceFiscale.Length == 11) ? nuovaAnagrafica.CodiceFiscale : "";
 
-            ordine.DestinatarioDefault = true;
+            nuovaAnagrafica.DestinatarioDefault = true;
 
-            ordine.TIPOCLIENTE = "S";
-            ordine.TIPOFORNITORE = "N";
-            ordine.TIPOAGENTE = "N";
-            ordine.TIPOVETTORE = "N";
-            ordine.TIPODESTINATARIO = "S";
-            ordine.IDSOCIETACONTABILITA = SoluzioniUtil.ToId(SoluzioniUtil.GetIDSocieta());
+            nuovaAnagrafica.TIPOCLIENTE = "S";
+            nuovaAnagrafica.TIPOFORNITORE = "N";
+            nuovaAnagrafica.TIPOAGENTE = "N";
+            nuovaAnagrafica.TIPOVETTORE = "N";
+            nuovaAnagrafica.TIPODESTINATARIO = "S";
+            nuovaAnagrafica.IDSOCIETACONTABILITA = SoluzioniUtil.ToId(SoluzioniUtil.GetIDSocieta());
 
-            ordine.IDAGENTE = SoluzioniUtil.ToId(ordine.IDAGENTE);
-            ordine.IDANAGRAFICAPADRE = SoluzioniUtil.ToId(ordine.IDANAGRAFICAPADRE);
-            ordine.IDCATEGORIAANAGRAFICA = SoluzioniUtil.ToId(ordine.IDCATEGORIAANAGRAFICA);
-            ordine.IDLISTINO = SoluzioniUtil.ToId(ordine.IDLISTINO);
-            ordine.IDPAGAMENTO = SoluzioniUtil.ToId(ordine.IDPAGAMENTO);
-            ordine.IDTRASPORTO = SoluzioniUtil.ToId(ordine.IDTRASPORTO);
-            ordine.IDPORTO = SoluzioniUtil.ToId(ordine.IDPORTO);
-            ordine.IDBANCA = SoluzioniUtil.ToId(ordine.IDBANCA);
-            ordine.IDZONA = SoluzioniUtil.ToId(ordine.IDZONA);
-            ordine.IDPAESE = SoluzioniUtil.ToId(ordine.IDPAESE);
+            nuovaAnagrafica.IDAGENTE = SoluzioniUtil.ToId(nuovaAnagrafica.IDAGENTE);
+            nuovaAnagrafica.IDANAGRAFICAPADRE = SoluzioniUtil.ToId(nuovaAnagrafica.IDANAGRAFICAPADRE);
+            nuovaAnagrafica.IDCATEGORIAANAGRAFICA = SoluzioniUtil.ToId(nuovaAnagrafica.IDCATEGORIAANAGRAFICA);
+            nuovaAnagrafica.IDLISTINO = SoluzioniUtil.ToId(nuovaAnagrafica.IDLISTINO);
+            nuovaAnagrafica.IDPAGAMENTO = SoluzioniUtil.ToId(nuovaAnagrafica.IDPAGAMENTO);
+            nuovaAnagrafica.IDTRASPORTO = SoluzioniUtil.ToId(nuovaAnagrafica.IDTRASPORTO);
+            nuovaAnagrafica.IDPORTO = SoluzioniUtil.ToId(nuovaAnagrafica.IDPORTO);
+            nuovaAnagrafica.IDBANCA = SoluzioniUtil.ToId(nuovaAnagrafica.IDBANCA);
+            nuovaAnagrafica.IDZONA = SoluzioniUtil.ToId(nuovaAnagrafica.IDZONA);
+            nuovaAnagrafica.IDPAESE = SoluzioniUtil.ToId(nuovaAnagrafica.IDPAESE);
 
-            ordine.Verificato = false;
-            ordine.DataInserimento = DateTime.Now.ToString();
-            ordine.DataUltimaModifica = DateTime.Now.ToString();
+            nuovaAnagrafica.Verificato = false;
+            nuovaAnagrafica.DataInserimento = DateTime.Now.ToString();
+            nuovaAnagrafica.DataUltimaModifica = DateTime.Now.ToString();
 
-            SoluzioniUtil.WriteLine("INSERT ANAGRAFICA: " + ordine.IDANAGRAFICA + " " + ordine.NOMECONTATTO + " - " + ordine.RAGIONESOCIALE);
+            SoluzioniUtil.WriteLine("INSERT ANAGRAFICA: " + nuovaAnagrafica.IDANAGRAFICA + " " + nuovaAnagrafica.NOMECONTATTO + " - " + nuovaAnagrafica.RAGIONESOCIALE);
 
-            DapperHelper.Execute(SoluzioniDatabase.AnagraficaInsert, ordine);
+            DapperHelper.Execute(SoluzioniDatabase.AnagraficaInsert, nuovaAnagrafica);
 
-            SoluzioniDatabase.CacheAnagrafica.Add(ordine);
+            SoluzioniDatabase.CacheAnagrafica.Add(nuovaAnagrafica);
         }
 
     }

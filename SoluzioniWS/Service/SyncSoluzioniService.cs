@@ -78,7 +78,6 @@ namespace SoluzioniWS.Service
 
             return ProdottoService.RefreshCategorie();
         }
-        //9.2 Products
         //https://woocommerce.github.io/woocommerce-rest-api-docs/#list-all-products
         public static IEnumerable<TableProdotto> SyncProdotti()
         {
@@ -170,7 +169,6 @@ namespace SoluzioniWS.Service
             return AnagraficaService.RefreshAnagrafica();
         }
 
-        //9.6 Orders
         //https://woocommerce.github.io/woocommerce-rest-api-docs/#list-all-orders
         public static IEnumerable<string> SyncOrdini(DateTime dataStart)
         {
@@ -197,9 +195,9 @@ namespace SoluzioniWS.Service
 
                 if (ordineEsistente == null)
                 {
-                    var jsoncliente = AnagraficaService.GetAnagrafica(SoluzioniUtil.ToId(e.customer_id));
+                    var cliente = AnagraficaService.GetAnagrafica(SoluzioniUtil.ToId(e.customer_id));
 
-                    if (jsoncliente == null)
+                    if (cliente == null)
                     {
                         SoluzioniUtil.WriteLine($"\tAnagrafica cliente non trovata: {e.id} {e.customer_id}");
                         AnagraficaService.AddAnagrafica(e.customer_id ?? 0, e.billing, e.meta_data);
@@ -223,20 +221,20 @@ namespace SoluzioniWS.Service
                         TotaleMerce = SoluzioniUtil.ToDouble((e.total ?? 0) - (e.total_tax ?? 0)),
                         TotaleSconto = SoluzioniUtil.ToDouble(e.discount_total),
                         Note = e.status,
-                        IDAnagrafica = SoluzioniUtil.ToId(jsoncliente.IDANAGRAFICA),
-                        IDDestinatario = SoluzioniUtil.ToId(jsoncliente.IDANAGRAFICA),
-                        IDPagamento = SoluzioniUtil.ToId(jsoncliente.IDPAGAMENTO),
-                        IDListino = SoluzioniUtil.ToId(jsoncliente.IDLISTINO),
-                        IDTrasporto = SoluzioniUtil.ToId(jsoncliente.IDTRASPORTO),
-                        IDAgente = SoluzioniUtil.ToId(jsoncliente.IDAGENTE),
-                        IDPorto = SoluzioniUtil.ToId(jsoncliente.IDPORTO),
+                        IDAnagrafica = SoluzioniUtil.ToId(cliente.IDANAGRAFICA),
+                        IDDestinatario = SoluzioniUtil.ToId(cliente.IDANAGRAFICA),
+                        IDPagamento = SoluzioniUtil.ToId(cliente.IDPAGAMENTO),
+                        IDListino = SoluzioniUtil.ToId(cliente.IDLISTINO),
+                        IDTrasporto = SoluzioniUtil.ToId(cliente.IDTRASPORTO),
+                        IDAgente = SoluzioniUtil.ToId(cliente.IDAGENTE),
+                        IDPorto = SoluzioniUtil.ToId(cliente.IDPORTO),
                         IDTipoDocumento = SoluzioniUtil.ToId(SoluzioniUtil.GetIdTipoDocumentoOC()),
                         Chiuso = DocumentoService.GetChiuso(e.status),
                         DaLeggere = true,
                         AspettoEsteriore = "Pacco",
                         NumeroDocumentoFornitore = "",
-                        Sconto1 = jsoncliente.SCONTO1 ?? 0,
-                        Sconto2 = jsoncliente.SCONTO2 ?? 0,
+                        Sconto1 = cliente.SCONTO1 ?? 0,
+                        Sconto2 = cliente.SCONTO2 ?? 0,
                         DataUltimaModifica = DateTime.Now.ToString()
                     };
                     SoluzioniUtil.WriteLine($"\tORDINE INSERT: : {nuovoDocumento.IDDocumento} {nuovoDocumento.DataDocumento} - {nuovoDocumento.NumeroDocumento}");
@@ -253,7 +251,6 @@ namespace SoluzioniWS.Service
             return idOrderOk;
         }
 
-        //9.2 Products
         //https://woocommerce.github.io/woocommerce-rest-api-docs/#list-all-products
         public static List<ReadProdottoEsistenza> ReadAllProducts()
         {
@@ -347,10 +344,10 @@ namespace SoluzioniWS.Service
             SoluzioniUtil.WriteLine("*** LETTURA MAGAZZINO WEBPRODOTTI ***");
             
             SoluzioniUtil.WriteLine("\tLettura prodotti");
-            var json = ReadAllProducts();
+            var prodottiWeb = ReadAllProducts();
 
             SoluzioniUtil.WriteLine("CREAZIONE MOVIMENTO MAGAZZINO ESISTENZA");
-            var gestionale = json.Where(e=>e.Esistenza > 0).ToList();
+            var gestionale = prodottiWeb.Where(e=>e.Esistenza > 0).ToList();
             DocumentoService.CaricaMovimento(gestionale, idCausale);
 
             return gestionale; 
@@ -363,13 +360,13 @@ namespace SoluzioniWS.Service
             SoluzioniUtil.WriteLine("*** EXPORT ESISTENZA PRODOTTI: INIZIO ***");
 
             SoluzioniUtil.WriteLine("\tLettura prodotti");
-            var json = ReadAllProducts();
+            var prodottiWeb = ReadAllProducts();
 
-            DocumentoService.CaricaMovimento(json, SoluzioniUtil.GetIdNoMov());
+            DocumentoService.CaricaMovimento(prodottiWeb, SoluzioniUtil.GetIdNoMov());
 
             var esistenzeOc = DocumentoService.ReadEsistenzaOc();
 
-            foreach (var p in json)
+            foreach (var p in prodottiWeb)
             {
                 var elem = esistenzeOc.Where(x => SoluzioniUtil.FromId(x.IDProdotto) == SoluzioniUtil.FromId(p.IDProdotto)); 
                 int esistenzaReale = elem.Any() == true ? (int)(elem.Sum(e=>e.Totale) - elem.Sum(e=>e.OC)) : 0;

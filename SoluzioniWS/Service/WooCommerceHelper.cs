@@ -11,7 +11,7 @@ namespace SoluzioniWS.Service
 
         public static List<T> ReadAllData<T>(Func<Dictionary<string, string>, Task<List<T>>> getAll, Dictionary<string, string> paramAggiuntivi = null)
         {
-            List<T> listaTutteOrdini = new List<T>();
+            List<T> listaCompleta = new List<T>();
             bool continueReading = true;
             int pagina = 1;
 
@@ -21,33 +21,33 @@ namespace SoluzioniWS.Service
 
                 if (paramAggiuntivi != null && paramAggiuntivi.Any())
                 {
-                    foreach (KeyValuePair<string, string> param2 in paramAggiuntivi)
+                    foreach (KeyValuePair<string, string> parametro in paramAggiuntivi)
                     {
-                        param.Add(param2.Key, param2.Value);
+                        param.Add(parametro.Key, parametro.Value);
                     }
                 }
 
-                List<T> listaOrdini = getAll(param).Result;
+                List<T> listaPagina = getAll(param).Result;
 
-                if (!listaOrdini.Any())
+                if (!listaPagina.Any())
                 {
                     break;
                 }
 
-                continueReading = listaOrdini.Count() == PageRecord;
+                continueReading = listaPagina.Count() == PageRecord;
                 pagina += 1;
 
-                if (listaTutteOrdini == null)
+                if (listaCompleta == null)
                 {
-                    listaTutteOrdini = listaOrdini;
+                    listaCompleta = listaPagina;
                 }
                 else
                 {
-                    listaTutteOrdini.AddRange(listaOrdini);
+                    listaCompleta.AddRange(listaPagina);
                 }
             }
 
-            return listaTutteOrdini;
+            return listaCompleta;
         }
 
         public static string FormatDate(DateTime date)
