@@ -9,6 +9,9 @@ namespace SoluzioniSync
 {
     public partial class Form1 : Form
     {
+        // Vero mentre il log lascia alla finestra i suoi eventi: un clic su un altro pulsante allora è ignorato
+        private bool inElaborazione;
+
         public Form1()
         {
             InitializeComponent();
@@ -16,6 +19,7 @@ namespace SoluzioniSync
 
         private void btnSyncProdotti_Click(object sender, EventArgs e)
         {
+            if (inElaborazione) return;
             Cursor.Current = Cursors.WaitCursor;
             resultDataGridView.Rows.Clear();
             resultDataGridView.Columns.Clear();
@@ -32,6 +36,7 @@ namespace SoluzioniSync
 
         private void btnClienti_Click(object sender, EventArgs e)
         {
+            if (inElaborazione) return;
             Cursor.Current = Cursors.WaitCursor;
             resultDataGridView.Rows.Clear();
             resultDataGridView.Columns.Clear();
@@ -48,6 +53,7 @@ namespace SoluzioniSync
 
         private void btnReadCategorie_Click(object sender, EventArgs e)
         {
+            if (inElaborazione) return;
             Cursor.Current = Cursors.WaitCursor;
             resultDataGridView.Rows.Clear();
             resultDataGridView.Columns.Clear();
@@ -65,6 +71,7 @@ namespace SoluzioniSync
 
         private void btnOrdini_Click(object sender, EventArgs e)
         {
+            if (inElaborazione) return;
             Cursor.Current = Cursors.WaitCursor;
             resultDataGridView.Rows.Clear();
             resultDataGridView.Columns.Clear();
@@ -77,6 +84,7 @@ namespace SoluzioniSync
 
         private void brnFlush_Click(object sender, EventArgs e)
         {
+            if (inElaborazione) return;
             SoluzioniDatabase.FlushCache();
             resultDataGridView.Rows.Clear();
             resultDataGridView.Columns.Clear();
@@ -85,11 +93,13 @@ namespace SoluzioniSync
 
         private void btnClose_Click(object sender, EventArgs e)
         {
+            if (inElaborazione) return;
             Close();
         }
 
         private void btnSyncAll_Click(object sender, EventArgs e)
         {
+            if (inElaborazione) return;
             SoluzioniDatabase.FlushCache();
             resultDataGridView.Rows.Clear();
             resultDataGridView.Columns.Clear();
@@ -117,7 +127,9 @@ namespace SoluzioniSync
                 Console.WriteLine(x);
                 dataResult.Rows.Add(x); 
                 dataResult.CurrentCell = dataResult.Rows[dataResult.Rows.Count - 1].Cells[0];
+                inElaborazione = true;
                 Application.DoEvents();
+                inElaborazione = false;
             };
 
             dataResult.RowHeadersVisible = false;
@@ -136,6 +148,7 @@ namespace SoluzioniSync
 
         private void btnSyncSoloUltimi_Click(object sender, EventArgs e)
         {
+            if (inElaborazione) return;
             SoluzioniDatabase.FlushCache();
             resultDataGridView.Rows.Clear();
             resultDataGridView.Columns.Clear();
@@ -156,6 +169,7 @@ namespace SoluzioniSync
 
         private void btnCarico_Click(object sender, EventArgs e)
         {
+            if (inElaborazione) return;
             Cursor.Current = Cursors.WaitCursor;
             resultDataGridView.Rows.Clear();
             resultDataGridView.Columns.Clear();
@@ -172,13 +186,16 @@ namespace SoluzioniSync
 
         private void btnCheckMag_Click(object sender, EventArgs e)
         {
+            if (inElaborazione) return;
             Cursor.Current = Cursors.WaitCursor;
             resultDataGridView.Rows.Clear();
             resultDataGridView.Columns.Clear();
-            resultDataGridView.Columns.Add("id", "id");
-            resultDataGridView.Columns.Add("name", "name");
-            resultDataGridView.Columns.Add("q.tà", "q.tà");
+            resultDataGridView.Columns.Add("Sincronizzazione Tabella", "Operazione sincronizzazione");
+            resultDataGridView.Columns.Add("Stato Operazione", "Stato Operazione");
+            resultDataGridView.Columns.Add("Tipo Operazione", "Tipo Operazione");
+            resultDataGridView.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
             resultDataGridView.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+            resultDataGridView.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
 
             int mod = SyncSoluzioniService.ExportEsistenzaProdotti();
 
@@ -189,6 +206,7 @@ namespace SoluzioniSync
 
         private void btnSyncUltimoMese_Click(object sender, EventArgs e)
         {
+            if (inElaborazione) return;
             SoluzioniDatabase.FlushCache();
             resultDataGridView.Rows.Clear();
             resultDataGridView.Columns.Clear();

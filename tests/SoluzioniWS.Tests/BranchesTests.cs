@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Dapper;
 using Newtonsoft.Json.Linq;
 using SoluzioniWS.Models;
@@ -136,6 +137,31 @@ namespace SoluzioniWS.Tests
             Assert.Equal(3, SyncSoluzioniService.ExportEsistenzaProdotti());
 
             Assert.DoesNotContain(Log, l => l.StartsWith("*** DEBUG Q.TA': 23,0000"));
+        }
+
+        // Form1's button, as the program starts it: a click on Flush cache or Chiudi that comes while the job logs (and
+        // so lets the window handle its clicks) is ignored, and the summary stands under the headers of an operation.
+        [Fact]
+        public void ControlloMagazzino_AFlushOrCloseClickedWhileItLogsIsIgnored_ItsSummaryHasItsOwnHeaders()
+        {
+            using (var form = new SoluzioniSync.Form1())
+            {
+                form.Show();
+                var log = SoluzioniUtil.WriteLine;
+                SoluzioniUtil.WriteLine = x =>
+                {
+                    foreach (var button in new[] { "btnFlush", "btnClose" })
+                        form.BeginInvoke((Action)((Button)form.Controls[button]).PerformClick);
+                    log(x);
+                };
+
+                ((Button)form.Controls["btnCheckMag"]).PerformClick();
+
+                var grid = (DataGridView)form.Controls["resultDataGridView"];
+                Assert.Equal(new[] { "Operazione sincronizzazione", "Stato Operazione", "Tipo Operazione" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
+                Assert.Equal("Disponibilità aggiornate su Web: 3", grid.Rows[0].Cells[1].Value);
+                Assert.Contains("*** EXPORT ESISTENZA PRODOTTI: FINE ***", ((DataGridView)form.Controls["dataResult"]).Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+            }
         }
 
         [Fact]
